@@ -52,7 +52,7 @@ namespace HTPAPI
             {
                 // Inverts the same way SetHeight does, so a position nearer HeightMaximum reads as
                 // a lower value.
-                return 1 - currentHeight / servoHeightMaximum;
+                return 1 - (currentHeight - servoHeightMinimum) / (servoHeightMaximum - servoHeightMinimum);
             }
             set
             {
@@ -332,8 +332,11 @@ namespace HTPAPI
         {
             get
             {
-                // Divides the position by BrakeStop alone, so 1 means the servo is at BrakeStop.
-                return currentFriction / servoBrakeStop;
+                // Inverts SetFriction, so 0 means the servo is at BrakeMove and 1 at BrakeStop. A
+                // puck without a brake reads 0.
+                if (!HasBrake)
+                    return 0;
+                return (currentFriction - servoBrakeMove) / (servoBrakeStop - servoBrakeMove);
             }
             set
             {
@@ -616,8 +619,13 @@ namespace HTPAPI
         /// </summary>
         private void TotalizeFrictionRatio() {
             frictionBehaviorTotal = 0;
-            foreach (HapticBehavior behavior in frictionBehaviorList) {
-                frictionBehaviorTotal += behavior.Ratio;
+            try {
+                foreach (HapticBehavior behavior in frictionBehaviorList) {
+                    frictionBehaviorTotal += behavior.Ratio;
+                }
+            }
+            catch (NullReferenceException) {
+                //its already null, don't need to bother
             }
         }
 
@@ -685,20 +693,23 @@ namespace HTPAPI
         /// </summary>
         private void hapticLoop_Cycle(object sender, EventArgs e) {
             {
-                TotalizeHeightRatio();
-                // FrictionBehaviors must not be null, because this total has no null guard and is
-                // computed even without a brake.
-                TotalizeFrictionRatio();
+                // The widget under the HTP hands over the behaviours for where the HTP is now.
+                if (currentWidget != null) {
+                    HeightBehaviors = currentWidget.UpdateHeight(this);
+                    FrictionBehaviors = currentWidget.UpdateFriction(this);
+                }
                 double newHeight= 0;
                 double newFriction = 0;
 
                 try {
                     foreach (HapticBehavior behavior in heightBehaviorList) {
                         // Weighted mean: ratios 1 and 3 with outputs 0.2 and 0.6 give 0.2 * 0.25 +
-                        // 0.6 * 0.75 = 0.5. Run executes before Ratio is read, so a ratio changed
-                        // inside Run is weighted here but enters the total only on the next tick.
-                        newHeight += (behavior.Run(this.Pressure, this.Height, this.Friction) * behavior.Ratio / heightBehaviorTotal);
+                        // 0.6 * 0.75 = 0.5. The ratios are totalled after the runs, so a ratio
+                        // changed inside Run is weighted and totalled on the same tick.
+                        newHeight += behavior.Run(this.Pressure, this.Height, this.Friction) * behavior.Ratio;
                     }
+                    TotalizeHeightRatio();
+                    newHeight /= heightBehaviorTotal;
                     // With no behaviours or a zero total, the division above yields infinity or
                     // NaN, so the height falls back to mid-range. The behaviours were still run.
                     if (heightBehaviorList == null || heightBehaviorList.Count == 0 || heightBehaviorTotal == 0)
@@ -713,8 +724,10 @@ namespace HTPAPI
                     // last position.
                     try {
                         foreach (HapticBehavior behavior in frictionBehaviorList) {
-                            newFriction += (behavior.Run(this.Pressure, this.Height, this.Friction) * behavior.Ratio / frictionBehaviorTotal);
+                            newFriction += behavior.Run(this.Pressure, this.Height, this.Friction) * behavior.Ratio;
                         }
+                        TotalizeFrictionRatio();
+                        newFriction /= frictionBehaviorTotal;
                         // An empty list or zero total moves the brake to BrakeStop (friction 1).
                         if (frictionBehaviorList == null || frictionBehaviorList.Count == 0 || frictionBehaviorTotal == 0)
                             newFriction = 1;
@@ -785,13 +798,13 @@ namespace HTPAPI
 
         public void SetBrakeStop()
         {
-            // Moves the servo without updating currentFriction, so Friction keeps reporting the
-            // last SetFriction value.
             SetServoPositionBrake(servoBrakeStop);
+            currentFriction = servoBrakeStop;
         }
         public void SetBrakeMove()
         {
             SetServoPositionBrake(servoBrakeMove);
+            currentFriction = servoBrakeMove;
         }
         /// <summary>
         /// Sets the brake servo's position from a normalized friction value.

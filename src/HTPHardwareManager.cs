@@ -5,7 +5,7 @@ using Phidgets.Events;
 namespace HTPAPI
 {
     /// <summary>A class for intializing HTPs and Phidgets.</summary>
-    class HTPHardwareManager
+    public class HTPHardwareManager
     {
         /// <summary>Holds the advanced servo controllers and their serial numbers.</summary>
         private Dictionary<int, Phidgets.AdvancedServo> advancedServoControllers = new Dictionary<int, Phidgets.AdvancedServo>();

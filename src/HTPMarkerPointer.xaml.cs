@@ -39,7 +39,7 @@ namespace HTPAPI
             // being its centre. Origin takes the same point.
             this.RenderTransformOrigin = origin;
             this.startPoint = origin;
-            
+            this.endPoint = end;
         }
 
         public HTPMarkerPointer(SurfaceUserControl visual)
