@@ -173,6 +173,7 @@ namespace HTPAPI
 
 
             //Delegate the haptic behavior to image.
+            PlaceImages();
             switch (currentMode)
             {
                 case HTPButtonMode.SingleHTP:
@@ -239,6 +240,7 @@ namespace HTPAPI
 
 
             //Delegate the haptic behavior to image.
+            PlaceImages();
             switch (currentMode)
             {
                 case HTPButtonMode.SingleHTP:
@@ -260,6 +262,17 @@ namespace HTPAPI
             return frictionBehaviors;
         }
 
+        /// <summary>Gives the three images the button's placement, so they measure the HTP's point
+        /// from where the button is.</summary>
+        private void PlaceImages()
+        {
+            foreach (HTPImage image in new HTPImage[] { inactiveImage, hoverImage, pressedImage })
+            {
+                image.Margin = this.Margin;
+                image.RenderTransform = this.RenderTransform;
+            }
+        }
+
         /// <summary>Adds the HTP to the widget.</summary>
         /// <param name="h">The HTP involved in the interaction.</param>
         public void AddHTP(HTP h)
@@ -269,7 +282,10 @@ namespace HTPAPI
             if (!activeHTPs.ContainsValue(h))
             {
                 activeHTPs.Add(h.ID, h);
-            }           
+            }
+            inactiveImage.AddHTP(h);
+            hoverImage.AddHTP(h);
+            pressedImage.AddHTP(h);
         }
 
         /// <summary>Removes a given HTP from the widget.</summary>
@@ -278,6 +294,9 @@ namespace HTPAPI
         {
             // Removing an ID that is not present does nothing.
             activeHTPs.Remove(h.ID);
+            inactiveImage.RemoveHTP(h);
+            hoverImage.RemoveHTP(h);
+            pressedImage.RemoveHTP(h);
             if (activeHTPs.Count == 0)
             {
                 currentState = State.Inactive;

@@ -53,15 +53,11 @@ namespace HTPAPI
             
         }
 
-        /// <summary>
-        /// Content is not set here or in the BitmapImage constructor, so the image shows only where
-        /// the caller places VisibleImage or GetVisibleContent().
-        /// </summary>
         public HTPImage(System.Windows.Controls.Image visibleImage)
         {
             InitializeComponent();            
             this.visibleImage = visibleImage;
-           
+            this.Content = this.visibleImage;
         }
 
         public HTPImage(BitmapImage visibleImage)
@@ -69,6 +65,7 @@ namespace HTPAPI
             InitializeComponent();
             this.visibleImage = new System.Windows.Controls.Image();
             this.visibleImage.Source = visibleImage;
+            this.Content = this.visibleImage;
         }
       
         
@@ -97,9 +94,9 @@ namespace HTPAPI
             y = transformedPoint.Y - this.Margin.Top;
           
 
-            // Only the right and bottom edges are tested, first against the rendered size and then
-            // against the source size. Outside both, the mappings keep their previous values.
-            if ((x < Math.Floor(this.visibleImage.ActualWidth)) && (y < Math.Floor(this.visibleImage.ActualHeight)))
+            // All four edges are tested, first against the rendered size and then against the
+            // source size. Outside both, the mappings keep their previous values.
+            if ((x >= 0) && (y >= 0) && (x < Math.Floor(this.visibleImage.ActualWidth)) && (y < Math.Floor(this.visibleImage.ActualHeight)))
             {
                 foreach (SpatialBehaviorMapping sbm in heightMappings[h])
                 {
@@ -109,7 +106,7 @@ namespace HTPAPI
             }
             else
             {
-                if ((x < Math.Floor(this.visibleImage.Source.Width)) && (y < Math.Floor(this.visibleImage.Source.Height)))
+                if ((x >= 0) && (y >= 0) && (x < Math.Floor(this.visibleImage.Source.Width)) && (y < Math.Floor(this.visibleImage.Source.Height)))
                 {
                     foreach (SpatialBehaviorMapping sbm in heightMappings[h])
                     {
@@ -133,7 +130,7 @@ namespace HTPAPI
             y = transformedPoint.Y - this.Margin.Top;
 
 
-            if ((x < Math.Floor(this.visibleImage.ActualWidth)) && (y < Math.Floor(this.visibleImage.ActualHeight)))
+            if ((x >= 0) && (y >= 0) && (x < Math.Floor(this.visibleImage.ActualWidth)) && (y < Math.Floor(this.visibleImage.ActualHeight)))
             {
                 foreach (SpatialBehaviorMapping sbm in frictionMappings[h])
                 {
@@ -142,7 +139,7 @@ namespace HTPAPI
             }
             else
             {
-                if ((x < Math.Floor(this.visibleImage.Source.Width)) && (y < Math.Floor(this.visibleImage.Source.Height)))
+                if ((x >= 0) && (y >= 0) && (x < Math.Floor(this.visibleImage.Source.Width)) && (y < Math.Floor(this.visibleImage.Source.Height)))
                 {
                     foreach (SpatialBehaviorMapping sbm in frictionMappings[h])
                     {                        
@@ -297,17 +294,20 @@ namespace HTPAPI
         }   
 
         /// <summary>
-        /// An HTP whose ID is already known is ignored.
+        /// An HTP whose ID is already known is ignored. An HTP that comes back keeps its lists.
         /// </summary>
         public void AddHTP(HTP h)
         {
             if (!activeHTPs.ContainsKey(h.ID))
             {
                 activeHTPs.Add(h.ID, h);
-                heightBehaviors.Add(h, new List<HapticBehavior>());
-                heightMappings.Add(h, new List<SpatialBehaviorMapping>());
-                frictionMappings.Add(h, new List<SpatialBehaviorMapping>());
-                frictionBehaviors.Add(h, new List<HapticBehavior>());
+                if (!heightBehaviors.ContainsKey(h))
+                {
+                    heightBehaviors.Add(h, new List<HapticBehavior>());
+                    heightMappings.Add(h, new List<SpatialBehaviorMapping>());
+                    frictionMappings.Add(h, new List<SpatialBehaviorMapping>());
+                    frictionBehaviors.Add(h, new List<HapticBehavior>());
+                }
             }
 
         }

@@ -48,17 +48,16 @@ namespace HTPAPI
         /// <summary>The HTP height behaviors associated with this widget.</summary>
         public List<HapticBehavior> HeightBehaviors
         {
-            // Reads the behaviors stored on the first HTP object, not this widget's lists. It
-            // throws when no HTP has been added, and the setter discards its value.
-            get { return heightBehaviors.ElementAt(0).Key.HeightBehaviors; }
-            set { }
+            // This widget's list for its first HTP. It throws when no HTP has been added.
+            get { return heightBehaviors.ElementAt(0).Value; }
+            set { heightBehaviors[heightBehaviors.ElementAt(0).Key] = value; }
         }
 
         /// <summary>The HTP friction behaviors associated with this widget.</summary>
         public List<HapticBehavior> FrictionBehaviors
         {
-            get { return frictionBehaviors.ElementAt(0).Key.FrictionBehaviors; }
-            set { }
+            get { return frictionBehaviors.ElementAt(0).Value; }
+            set { frictionBehaviors[frictionBehaviors.ElementAt(0).Key] = value; }
         }
 
         /// <summary>Adds a height behavior to this widget.</summary>
@@ -162,17 +161,24 @@ namespace HTPAPI
         public void AddHTP(HTP h)
         {
             // Keyed by ID, so a second HTP with the same ID is ignored and gets no behavior lists.
+            // An HTP that comes back keeps its lists.
             if (!activeHTPs.ContainsKey(h.ID))
             {
                 activeHTPs.Add(h.ID, h);
-                heightBehaviors.Add(h, new List<HapticBehavior>());
-                frictionBehaviors.Add(h, new List<HapticBehavior>());
+                if (!heightBehaviors.ContainsKey(h))
+                {
+                    heightBehaviors.Add(h, new List<HapticBehavior>());
+                    frictionBehaviors.Add(h, new List<HapticBehavior>());
+                }
             }
         }
 
+        /// <summary>Removes the HTP from the widget. Its lists stay, so UpdateHeight and
+        /// UpdateFriction still work for it, but later behaviors are not added to it.</summary>
+        /// <param name="h">The HTP to remove.</param>
         public void RemoveHTP(HTP h)
         {
-            
+            activeHTPs.Remove(h.ID);
         }
     }
 }
