@@ -130,6 +130,11 @@ namespace HTPAPI
         /// behavior based on its own rule.
         /// </summary>
         private SpatialBehaviorMapping breakyStepsMapping;
+
+        /// <summary>
+        /// The whole number of steps reached at the previous Run, to tell when a break point is passed.
+        /// </summary>
+        private double previousStep = 0;
         #endregion
 
         #region Properties
@@ -206,10 +211,10 @@ namespace HTPAPI
         public override double Run(double pressure, double height, double friction)
         {
             // A mapping replaces the step count and the ratio on every call, using the value from
-            // the last MapBehavior call. Ratio becomes the alpha, 0–100.
+            // the last MapBehavior call as the 0.1–1 fraction. Ratio becomes the alpha, 0–100.
             if (breakyStepsMapping != null)
             {
-                BreakySteps = MAX_BREAKY_STEPS * breakyStepsMapping.GetValue();
+                BreakySteps = breakyStepsMapping.GetValue();
                 this.Ratio = breakyStepsMapping.GetAlpha();
             }
             return GetHapticBehavior(pressure);
@@ -250,6 +255,11 @@ namespace HTPAPI
             double breakycalc = this.breakySteps * pressureAVG;
             double pressureReturnValue = Math.Truncate(breakycalc);
             double percentageOfNextStep = breakycalc - pressureReturnValue; 
+
+            // A higher whole step than at the previous Run is the break point where the result drops.
+            if (pressureReturnValue > previousStep)
+                OnBreakPoint(new EventArgs());
+            previousStep = pressureReturnValue;
 
             return 1 - (pressureReturnValue / breakySteps) + (percentageOfNextStep / breakySteps);
 
@@ -431,7 +441,7 @@ namespace HTPAPI
         internal SpatialBehaviorMapping Clone(string filepath)
         {
 
-           SpatialBehaviorMapping clone = new SpatialBehaviorMapping(filepath);
+           SpatialBehaviorMapping clone = new SpatialBehaviorMapping(filepath, multiplier);
            return clone;
         }
     }
@@ -571,7 +581,7 @@ namespace HTPAPI
 
     public class RandomBehavior : HapticBehavior
     {
-        Random r;
+        Random r = new Random();
         public RandomBehavior()
         {
 
@@ -580,10 +590,6 @@ namespace HTPAPI
 
         public override double Run(double pressure, double height, double friction)
         {
-            // Reseeded on every call from the 0–999 millisecond part of the clock, so calls within
-            // the same millisecond return the same value.
-            r  = new Random(DateTime.Now.Millisecond);
-            
             double rand = r.NextDouble();
             return rand;
         }

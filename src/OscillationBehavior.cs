@@ -41,9 +41,9 @@ namespace HTPAPI {
                 }
                 else
                     frequency = value * MAX_FREQUENCY;
-                // Only a move of more than 0.05 in the normalized value (0.25 cycles per second)
-                // reaches lastUpdatedFreq, the rate Run actually uses. Smaller moves change
-                // Frequency alone.
+                // After construction, only a move of more than 0.05 in the normalized value (0.25
+                // cycles per second) reaches lastUpdatedFreq, the rate Run actually uses. Smaller
+                // moves change Frequency alone.
                 if (Math.Abs(lastUpdatedFreq/MAX_FREQUENCY - value) > .05) {
                     frequencyChange = true;
                     lastUpdatedFreq = frequency;
@@ -68,10 +68,12 @@ namespace HTPAPI {
 
         public OscillationBehavior() {
             Frequency = .05;
+            lastUpdatedFreq = frequency;
             hashcode = GetHashCode();
         }
         public OscillationBehavior(double frequency) {
             Frequency = frequency;
+            lastUpdatedFreq = this.frequency;
             hashcode = GetHashCode();
         }
 

@@ -58,6 +58,7 @@ namespace HTPAPI
             // The inner behavior holds the softness and the curve. Run never reads this object's
             // own LinearBehavior fields.
             innerSoftnessBehavior = new SoftnessBehavior();
+            innerSoftnessBehavior.PressureChanged += InnerPressureChanged;
             // The hash is recorded once. Clones copy it so that removal by hashcode matches them
             // too.
             hashcode = this.GetHashCode();
@@ -70,6 +71,7 @@ namespace HTPAPI
         public SoftBehaviorInverse(double softness)
         {
             innerSoftnessBehavior = new SoftnessBehavior(softness);
+            innerSoftnessBehavior.PressureChanged += InnerPressureChanged;
             hashcode = this.GetHashCode();
         }
 
@@ -94,9 +96,17 @@ namespace HTPAPI
                 Ratio = innerSoftnessBehavior.SoftnessMapping.GetAlpha();
             }
 
-            // Inverts the inner height, so 0.3 becomes 0.7. PressureChanged is raised on the inner
-            // object, not on this one.
+            // Inverts the inner height, so 0.3 becomes 0.7. The inner PressureChanged is raised
+            // again on this object.
             return 1.0 - innerSoftnessBehavior.Run(pressure, height, friction);
+        }
+
+        /// <summary>
+        /// Raises this behavior's PressureChanged with the arguments of the inner behavior's.
+        /// </summary>
+        private void InnerPressureChanged(object sender, EventArgs e)
+        {
+            OnPressureChanged((BehaviorEventArgs)e);
         }
 
         /// <summary>

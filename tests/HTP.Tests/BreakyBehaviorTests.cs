@@ -21,6 +21,23 @@ namespace HTP.Tests
         }
 
         [Fact]
+        public void BreakPointIsRaisedWhenAWholeStepIsReached()
+        {
+            BreakyBehavior breaky = new BreakyBehavior(0.2);
+            int breakPoints = 0;
+            breaky.BreakPoint += (sender, e) => breakPoints++;
+
+            breaky.Run(0.4, 0, 0);
+            Assert.Equal(0, breakPoints);
+            // The average 0.6 reaches the first whole step, where the result drops.
+            breaky.Run(0.8, 0, 0);
+            Assert.Equal(1, breakPoints);
+            // Still within that step.
+            breaky.Run(0.6, 0, 0);
+            Assert.Equal(1, breakPoints);
+        }
+
+        [Fact]
         public void StepCountOutOfRangeRunsClamped()
         {
             // 5 clamps to 10 steps: 10 × 0.25 = 2.5 gives 1 − 2/10 + 0.5/10.

@@ -43,5 +43,18 @@ namespace HTP.Tests
         {
             Assert.Equal(0.2 * (1 + Math.Sqrt(2)), new SoftBehaviorInverse(0.75).Run(0.2, 0, 0), 9);
         }
+
+        [Fact]
+        public void InverseRaisesPressureChangedWithTheInnerArguments()
+        {
+            SoftBehaviorInverse inverse = new SoftBehaviorInverse();
+            List<BehaviorEventArgs> raised = new List<BehaviorEventArgs>();
+            inverse.PressureChanged += (sender, e) => raised.Add((BehaviorEventArgs)e);
+
+            inverse.Run(0.3, 0.6, 0.1);
+
+            BehaviorEventArgs args = Assert.Single(raised);
+            Assert.Equal((0.3, 0.6, 0.1), (args.Pressure, args.Height, args.Friction));
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Threading;
 using HTPAPI;
 using Xunit;
@@ -16,6 +17,15 @@ namespace HTP.Tests
                 Thread.Sleep(7);
             }
         }
+
+        [Fact]
+        public void NewBehaviorOscillatesAtItsDefaultFrequency()
+        {
+            OscillationBehavior oscillation = new OscillationBehavior();
+            double first = oscillation.Run(0, 0, 0);
+            Thread.Sleep(50);
+            Assert.NotEqual(first, oscillation.Run(0, 0, 0));
+        }
     }
 
     public class IntensityBehaviorTests
@@ -26,6 +36,18 @@ namespace HTP.Tests
             Assert.Equal(0.3, new IntensityBehavior(0.3).Run(0.9, 0, 0));
             Assert.Equal(1, new IntensityBehavior(1.5).Run(0, 0, 0));
             Assert.Equal(0, new IntensityBehavior(-0.2).Run(0, 0, 0));
+        }
+    }
+
+    public class RandomBehaviorTests
+    {
+        [Fact]
+        public void RunsOnOneTickGiveDifferentValues()
+        {
+            RandomBehavior first = new RandomBehavior();
+            RandomBehavior second = new RandomBehavior();
+            double[] values = { first.Run(0, 0, 0), first.Run(0, 0, 0), second.Run(0, 0, 0) };
+            Assert.Equal(3, values.Distinct().Count());
         }
     }
 }
