@@ -591,14 +591,14 @@ namespace HTPAPI
             heightBehaviorList.Remove(targetBehavior);
         }
         /// <summary>
-        /// updates the heightBehaviorTotal variable with the current total for the current height behaviors.
+        /// updates the heightBehaviorTotal variable with the total for the given height behaviors.
         /// </summary>
-        private void TotalizeHeightRatio() {
+        private void TotalizeHeightRatio(List<HapticBehavior> behaviors) {
             heightBehaviorTotal = 0;
             // A null HeightBehaviors list leaves the total at 0, which the loop treats as having
             // no behaviours.
             try {
-                foreach (HapticBehavior behavior in heightBehaviorList) {
+                foreach (HapticBehavior behavior in behaviors) {
                     heightBehaviorTotal += behavior.Ratio;
                 }
             }
@@ -615,12 +615,12 @@ namespace HTPAPI
             frictionBehaviorList.Remove(targetBehavior);
         }
         /// <summary>
-        /// updates the frictionBehaviorTotal variable with the current total for the current friction behaviors.
+        /// updates the frictionBehaviorTotal variable with the total for the given friction behaviors.
         /// </summary>
-        private void TotalizeFrictionRatio() {
+        private void TotalizeFrictionRatio(List<HapticBehavior> behaviors) {
             frictionBehaviorTotal = 0;
             try {
-                foreach (HapticBehavior behavior in frictionBehaviorList) {
+                foreach (HapticBehavior behavior in behaviors) {
                     frictionBehaviorTotal += behavior.Ratio;
                 }
             }
@@ -693,26 +693,29 @@ namespace HTPAPI
         /// </summary>
         private void hapticLoop_Cycle(object sender, EventArgs e) {
             {
-                // The widget under the HTP hands over the behaviours for where the HTP is now.
+                // While a widget is under the HTP, it hands over the behaviours for where the HTP
+                // is now, and they run for this tick only. With no widget, the HTP's own lists run.
+                List<HapticBehavior> heightBehaviors = heightBehaviorList;
+                List<HapticBehavior> frictionBehaviors = frictionBehaviorList;
                 if (currentWidget != null) {
-                    HeightBehaviors = currentWidget.UpdateHeight(this);
-                    FrictionBehaviors = currentWidget.UpdateFriction(this);
+                    heightBehaviors = currentWidget.UpdateHeight(this);
+                    frictionBehaviors = currentWidget.UpdateFriction(this);
                 }
                 double newHeight= 0;
                 double newFriction = 0;
 
                 try {
-                    foreach (HapticBehavior behavior in heightBehaviorList) {
+                    foreach (HapticBehavior behavior in heightBehaviors) {
                         // Weighted mean: ratios 1 and 3 with outputs 0.2 and 0.6 give 0.2 * 0.25 +
                         // 0.6 * 0.75 = 0.5. The ratios are totalled after the runs, so a ratio
                         // changed inside Run is weighted and totalled on the same tick.
                         newHeight += behavior.Run(this.Pressure, this.Height, this.Friction) * behavior.Ratio;
                     }
-                    TotalizeHeightRatio();
+                    TotalizeHeightRatio(heightBehaviors);
                     newHeight /= heightBehaviorTotal;
                     // With no behaviours or a zero total, the division above yields infinity or
                     // NaN, so the height falls back to mid-range. The behaviours were still run.
-                    if (heightBehaviorList == null || heightBehaviorList.Count == 0 || heightBehaviorTotal == 0)
+                    if (heightBehaviors == null || heightBehaviors.Count == 0 || heightBehaviorTotal == 0)
                         newHeight = .5;
                 }
                 catch (NullReferenceException) {
@@ -723,13 +726,13 @@ namespace HTPAPI
                     // The catch also skips the assignment, so with a null list the brake keeps its
                     // last position.
                     try {
-                        foreach (HapticBehavior behavior in frictionBehaviorList) {
+                        foreach (HapticBehavior behavior in frictionBehaviors) {
                             newFriction += behavior.Run(this.Pressure, this.Height, this.Friction) * behavior.Ratio;
                         }
-                        TotalizeFrictionRatio();
+                        TotalizeFrictionRatio(frictionBehaviors);
                         newFriction /= frictionBehaviorTotal;
                         // An empty list or zero total moves the brake to BrakeStop (friction 1).
-                        if (frictionBehaviorList == null || frictionBehaviorList.Count == 0 || frictionBehaviorTotal == 0)
+                        if (frictionBehaviors == null || frictionBehaviors.Count == 0 || frictionBehaviorTotal == 0)
                             newFriction = 1;
                         Friction = newFriction;
                     }
