@@ -48,7 +48,7 @@ namespace HTPAPI
         /// <summary>The pressure necessary to trigger a button release. If this pressure is not set to
         /// be less than the pressed pressure, the button will not be interactable. It is encouraged to 
         /// keep a .2 - .3 units of differences between these two values (between 0 - 1 of the differences).</summary>
-        private double releasedPressure = 0.5;
+        private double releasedPressure = 0.3;
 
         /// <summary>The constructor for the widget.</summary>
         public HTPButton()

@@ -16,15 +16,16 @@ namespace HTPAPI
         /// <param name="interfaceKitSerial">The serial number of the interface kit.</param>
         public void InitializePhidgets(int advancedServoSerial, int interfaceKitSerial)
         {
-            // Only controllers first opened here get an Attach handler; already-known serials skip
-            // straight to the flag below.
+            // Only controllers first opened here get an Attach handler; already-known serials set
+            // the flag below from their board.
             Phidgets.AdvancedServo servoMotors = null;
             Phidgets.InterfaceKit interfaceKit = null;
 
             //If the servo motors are not found, capture them and attach on their event.
             bool contains = advancedServoControllers.ContainsKey(advancedServoSerial);
-            // A serial that is already registered counts as attached at once. A new controller
-            // only raises the flag later, from AdvancedServoController_Attach.
+            // A serial that is already registered counts as attached once its board has attached,
+            // so a retry after a timeout still waits. A new controller only raises the flag later,
+            // from AdvancedServoController_Attach.
             if (!contains)
             {
                 servoMotors = new Phidgets.AdvancedServo();
@@ -35,7 +36,7 @@ namespace HTPAPI
                 advancedServoControllers.Add(advancedServoSerial, servoMotors);
             }
             else
-                isServoAttached = true;
+                isServoAttached = advancedServoControllers[advancedServoSerial].Attached;
 
             //If the interfacekit is not found, capture it and attach on its event. 
             contains = interfaceKits.ContainsKey(interfaceKitSerial);
@@ -47,7 +48,7 @@ namespace HTPAPI
                 interfaceKits.Add(interfaceKitSerial, interfaceKit);
             }
             else
-                isInterfaceKitAttached = true;
+                isInterfaceKitAttached = interfaceKits[interfaceKitSerial].Attached;
         }
 
         /// <summary>Initializes the brake associated with the HTP.</summary>
@@ -57,7 +58,7 @@ namespace HTPAPI
         public void InitializeBrakes(HTP htp, int timeOut)
         {
             // The flag is cleared first so the wait below ends only on an attach seen during this
-            // call or an already-known serial.
+            // call or an already-known serial whose board has attached.
             isServoAttached = false;
             int servoSerial = htp.ServoBrakeSerialNum;
             Phidgets.AdvancedServo servoMotors = null;
@@ -71,7 +72,7 @@ namespace HTPAPI
                 advancedServoControllers.Add(servoSerial, servoMotors);
             }
             else
-                isServoAttached = true;
+                isServoAttached = advancedServoControllers[servoSerial].Attached;
 
             // Counts changes of the clock's second, not elapsed time. The loop exits once timer
             // passes timeOut, so timeOut 2 waits until three second changes, about 2 to 3 seconds.
@@ -87,7 +88,7 @@ namespace HTPAPI
             }
 
             // Throws only after the timeout; the controller stays registered, so a repeat call
-            // treats it as attached.
+            // waits for its attach again.
             if (!(isServoAttached))
             {
                 throw new InactiveHTPException("Brake servo controller is not attached.");

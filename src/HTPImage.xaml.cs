@@ -253,9 +253,9 @@ namespace HTPAPI
         }
 
         /// <summary>
-        /// Reads one pixel of the shown image as 4 bytes, B, G, R, A. If building the crop throws,
-        /// opaque grey (100, 100, 100) comes back. If only the copy fails, the zero bytes give
-        /// transparent black.
+        /// Reads one pixel of the shown image, converted to 4 bytes, B, G, R, A. If building the
+        /// crop throws, opaque grey (100, 100, 100) comes back. If only the copy fails, the zero
+        /// bytes give transparent black.
         /// </summary>
         public Color GetPixel(double x, double y)
         {
@@ -265,7 +265,7 @@ namespace HTPAPI
             try
             {
 
-                CroppedBitmap crop = new CroppedBitmap(this.visibleImage.Source as BitmapSource, new System.Windows.Int32Rect(mapX, mapY, 1, 1));
+                CroppedBitmap crop = new CroppedBitmap(new FormatConvertedBitmap(this.visibleImage.Source as BitmapSource, PixelFormats.Bgra32, null, 0), new System.Windows.Int32Rect(mapX, mapY, 1, 1));
 
 
                 byte[] pixelvalues = new byte[4];

@@ -406,10 +406,11 @@ namespace HTPAPI
 
             try
             {
-                System.Windows.Media.Imaging.CroppedBitmap crop = new System.Windows.Media.Imaging.CroppedBitmap(this.imageMap.Source as System.Windows.Media.Imaging.BitmapSource, new System.Windows.Int32Rect(x,  y, 1, 1)); 
-                // Stride 4 copies one 32-bit pixel, read below as B, G, R, A. If the crop or the
-                // copy throws, for example outside the image, the bytes stay 0 and both intensity
-                // and alpha become 0.
+                System.Windows.Media.Imaging.CroppedBitmap crop = new System.Windows.Media.Imaging.CroppedBitmap(new System.Windows.Media.Imaging.FormatConvertedBitmap(this.imageMap.Source as System.Windows.Media.Imaging.BitmapSource, System.Windows.Media.PixelFormats.Bgra32, null, 0), new System.Windows.Int32Rect(x,  y, 1, 1)); 
+                // Whatever the image's own format, the pixel is converted to 32-bit B, G, R, A, and
+                // stride 4 copies it to be read below in that order. If the crop or the copy
+                // throws, for example outside the image, the bytes stay 0 and both intensity and
+                // alpha become 0.
                 crop.CopyPixels(pixelvalues, 4, 0);
             }
             catch (Exception e)

@@ -152,12 +152,12 @@ namespace HTPAPI
         {
             double alpha;
             
-            // Pressures below StartPoint hold MaximumHeight and pressures above EndPoint hold
-            // MinimumHeight. If EndPoint is below StartPoint, every pressure lands in one of these
-            // two branches.
+            // Pressures below StartPoint hold MaximumHeight and pressures from EndPoint on hold
+            // MinimumHeight, so equal points never divide by zero. If EndPoint is below
+            // StartPoint, every pressure lands in one of these two branches.
             if(pressure < startPoint)
                 return maxHeight;
-            else if(pressure > endPoint)
+            else if(pressure >= endPoint)
                 return minHeight;
             else
             {

@@ -112,7 +112,7 @@ namespace HTPAPI
         /// <param name="softness">The softness of the haptic response.</param>
         public SoftnessBehavior(double softness)
         {
-            this.softness = softness;
+            Softness = softness;
             StartPoint = 0;
             MaximumHeight = 1;
             

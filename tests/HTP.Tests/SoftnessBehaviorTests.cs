@@ -25,6 +25,15 @@ namespace HTP.Tests
         }
 
         [Fact]
+        public void EqualStartAndEndPointsGiveTheMinimumAtThatPressure()
+        {
+            SoftnessBehavior softness = new SoftnessBehavior();
+            softness.EndPoint = 0;
+
+            Assert.Equal(0, softness.Run(0, 0, 0), 9);
+        }
+
+        [Fact]
         public void PressureChangedIsRaisedOnlyWhenThePressureDiffers()
         {
             SoftnessBehavior softness = new SoftnessBehavior();
